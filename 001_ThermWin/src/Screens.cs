@@ -1,0 +1,15 @@
+namespace ThermWin
+{
+	/// <summary>
+	/// The screens MainForm.ShowScreen can show.
+	/// </summary>
+	public enum Screens
+	{
+		NoDevice,
+		Overview,
+		BasicSettings,
+		ClockDay,
+		ClockWeek,
+		NewFirmware
+	}
+}

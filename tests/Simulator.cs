@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ThermWin;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ThermWin.Tests
+{
+    /// <summary>
+    /// Plugs a fresh copy of stubs/thermostat.bin into the Win32Usb stand-in for each test.
+    /// </summary>
+    public abstract class Simulator : IDisposable
+    {
+        protected readonly string File_;
+        protected ThermostatDevice Device;
+
+        protected Simulator()
+        {
+            Win32Usb.ReportLength = 65;
+            File_ = Path.Combine(Path.GetTempPath(), "thermostat-" + Guid.NewGuid() + ".bin");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "thermostat.bin"), File_);
+            Environment.SetEnvironmentVariable("THERMOSTAT", File_);
+        }
+
+        public virtual void Dispose()
+        {
+            if (Device != null) Device.Dispose();
+            Environment.SetEnvironmentVariable("THERMOSTAT", null);
+            File.Delete(File_);
+        }
+
+        protected byte[] Memory { get { return File.ReadAllBytes(File_); } }
+
+        protected void Poke(int at, byte value)
+        {
+            byte[] mem = Memory;
+            mem[at] = value;
+            File.WriteAllBytes(File_, mem);
+        }
+
+        /// <summary>
+        /// Connects as MainForm does, and waits for the ID reply that ends the start-up.
+        /// </summary>
+        protected void Connect()
+        {
+            ThermostatData.Init();
+            ThermostatData.StartingUp = true;
+            Device = ThermostatDevice.GetInstance();
+            Device.ReadParametersAndCalendar();
+            WaitFor(() => !ThermostatData.StartingUp);
+        }
+
+        protected static void WaitFor(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        protected static object Get(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        protected static void Call(object o, string name)
+        {
+            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { null, null });
+        }
+    }
+}
