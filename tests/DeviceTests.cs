@@ -28,5 +28,24 @@ namespace ThermWin.Tests
             Assert.Equal(20.0m, ThermostatData.Parameters.ComfortTemp);
             Assert.Empty(ThermostatData.CalenderList);
         }
+
+        [Fact]
+        public void FactoryDumpChecksTheSettingsBlock()
+        {
+            Connect();
+            string file = System.IO.Path.GetTempFileName();
+            ThermostatData.DumpParametersToFile("Firmware version   C.3", file);
+            string dump = System.IO.File.ReadAllText(file);
+            Assert.Contains("AT:8.5 MT:27.5 CP:9 RT:16.5 RP:8 CT:21.5", dump);
+            Assert.Contains("checksum ok", dump);
+            Assert.Contains("Firmware version   C.3", dump);
+            Assert.Contains("CLOCK_DEACT_SET =>48", dump);
+
+            int sum = ThermostatData.CalculateChecksum();
+            ThermostatData.PutParameterByte(20, 0);
+            ThermostatData.DumpParametersToFile("", file);
+            Assert.Contains("CHECKSUM FAULT  must be " + (sum - 0x83), System.IO.File.ReadAllText(file));
+            System.IO.File.Delete(file);
+        }
     }
 }
