@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using ThermWin;
 using Xunit;
 
@@ -34,7 +36,7 @@ namespace ThermWin.Tests
             Assert.True(p.SwitchOnPIR);
             Assert.False(ThermostatData.UsingDayClock);
             Assert.Equal(5, ThermostatData.CalenderList.Count);
-            Assert.Equal(8.5m, ((System.Windows.Forms.NumericUpDown)Get(Screen, "field_AT")).Value);
+            Assert.Equal(8.5m, ((NumericUpDown)Get(Screen, "field_AT")).Value);
             Assert.Equal(new[] { 105, 203, 0xC3 }, new[] { ThermostatData.BootloaderVersion, ThermostatData.HardwareVersion, ThermostatData.FirmwareImage.FirmwareVersion });
             Assert.False(ThermostatData.MustUpdateFirmware);
             byte[] mem = Memory;
@@ -46,8 +48,8 @@ namespace ThermWin.Tests
         public void SaveWritesTheEditedSettingsBlock()
         {
             Start();
-            ((System.Windows.Forms.NumericUpDown)Get(Screen, "field_CT")).Value = 22.2m;
-            ((System.Windows.Forms.Button)Get(Screen, "button_SaveSettings")).PerformClick();
+            ((NumericUpDown)Get(Screen, "field_CT")).Value = 22.2m;
+            ((Button)Get(Screen, "button_SaveSettings")).PerformClick();
             byte[] mem = Memory;
             Assert.Equal(44, mem[0x1B0 + 14]);
             int sum = 51;
@@ -69,6 +71,36 @@ namespace ThermWin.Tests
             Assert.True(ThermostatData.StartingUp);
             File.Move(File_ + ".away", File_);
             WaitFor(() => Screen is ScreenBasicSettingsControl);
+        }
+    
+        [Fact]
+        public void OverviewShowsTheStoredSettingsClockAndVersions()
+        {
+            Start();
+            ClickMenu(Screen, "labelOverview");
+            Assert.IsType<ScreenOverviewControl>(Screen);
+            string text = ((Label)Get(Screen, "label_Settings")).Text + ((Label)Get(Screen, "label_Clock")).Text + ((Label)Get(Screen, "label_Versions")).Text;
+            foreach (string shown in new[] { "8.5 °C", "27.5 °C", "90 min.", "16.5 °C", "8 uren", "21.5 °C", "beweging  aan", "Weekklok (2 dagen uit)", "maandag 06:30  Comfort", "maandag 22:30  Antivorst", "zaterdag 09:00  Comfort", "Bootloader versie  105", "Hardware versie  203", "Firmware versie  C.3" })
+            {
+                Assert.Contains(shown, text);
+            }
+        }
+
+        [Fact]
+        public void LogReadDumpsTheLogMemoryAndBlocksTheMenuMeanwhile()
+        {
+            Start();
+            ClickMenu(Screen, "labelOverview");
+            ((Button)Get(Screen, "button_ReadLog")).PerformClick();
+            ClickMenu(Screen, "labelBasicSettings");
+            Assert.IsType<ScreenOverviewControl>(Screen);
+            WaitFor(() => !ThermostatData.ReadEeprom);
+            byte[] log = new byte[LogImage.IMAGE_SIZE];
+            System.Array.Copy(Memory, SimulatedThermostat.LogOffset, log, 0, log.Length);
+            string[] dumped = File.ReadAllText(ScreenOverviewControl.LogFileName).Split(new[] { ' ', '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(log, dumped.Where(w => w.StartsWith("0x")).Select(w => System.Convert.ToByte(w, 16)).ToArray());
+            ClickMenu(Screen, "labelBasicSettings");
+            Assert.IsType<ScreenBasicSettingsControl>(Screen);
         }
     }
 }

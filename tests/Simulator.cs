@@ -65,14 +65,17 @@ namespace ThermWin.Tests
             }
         }
 
-        protected static object Get(object o, string name)
+        internal static object Get(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
-        protected static void Call(object o, string name)
+        /// <summary>
+        /// Clicks one of the side menu items of ScreenControl.
+        /// </summary>
+        protected static void ClickMenu(ScreenControl screen, string item)
         {
-            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { null, null });
+            typeof(ScreenControl).GetMethod(item + "_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screen, new object[] { null, null });
         }
     }
 }

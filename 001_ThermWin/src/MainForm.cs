@@ -20,6 +20,11 @@ namespace ThermWin
             InitializeComponent();
         }
 
+        public ThermostatDevice Device
+        {
+            get { return device; }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -138,6 +143,9 @@ namespace ThermWin
             ScreenControl newScreen;
             switch (screen)
             {
+                case Screens.Overview:
+                    newScreen = new ScreenOverviewControl(dpiScale);
+                    break;
                 case Screens.BasicSettings:
                     newScreen = new ScreenBasicSettingsControl(dpiScale);
                     break;
