@@ -8,23 +8,6 @@ namespace ThermWin.Tests
 {
     public class MainFormTests : Simulator
     {
-        private MainForm form;
-
-        private ScreenControl Screen { get { return (ScreenControl)Get(form, "currentScreen"); } }
-
-        private void Start()
-        {
-            form = new MainForm(false);
-            form.Show();
-            WaitFor(() => Screen is ScreenBasicSettingsControl);
-        }
-
-        public override void Dispose()
-        {
-            if (form != null) form.Dispose();
-            base.Dispose();
-        }
-
         [Fact]
         public void ConnectReadsIdentifiesAndSetsTheClock()
         {

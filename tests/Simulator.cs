@@ -17,6 +17,9 @@ namespace ThermWin.Tests
     {
         protected readonly string File_;
         protected ThermostatDevice Device;
+        protected MainForm form;
+
+        protected ScreenControl Screen { get { return (ScreenControl)Get(form, "currentScreen"); } }
 
         protected Simulator()
         {
@@ -26,8 +29,19 @@ namespace ThermWin.Tests
             Environment.SetEnvironmentVariable("THERMOSTAT", File_);
         }
 
-        public virtual void Dispose()
+        /// <summary>
+        /// Starts the main window as Program does, and waits until it shows the settings.
+        /// </summary>
+        protected void Start()
         {
+            form = new MainForm(false);
+            form.Show();
+            WaitFor(() => Screen is ScreenBasicSettingsControl);
+        }
+
+        public void Dispose()
+        {
+            if (form != null) form.Dispose();
             if (Device != null) Device.Dispose();
             Environment.SetEnvironmentVariable("THERMOSTAT", null);
             File.Delete(File_);

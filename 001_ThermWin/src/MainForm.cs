@@ -149,6 +149,12 @@ namespace ThermWin
                 case Screens.BasicSettings:
                     newScreen = new ScreenBasicSettingsControl(dpiScale);
                     break;
+                case Screens.ClockDay:
+                    newScreen = new ScreenClockDayControl(dpiScale);
+                    break;
+                case Screens.ClockWeek:
+                    newScreen = new ScreenClockWeekControl(dpiScale);
+                    break;
                 default:
                     newScreen = new ScreenNoDeviceControl(dpiScale);
                     break;
