@@ -120,7 +120,11 @@ namespace ThermWin
             BootLoaderCommands cmd = args.InputReport.GetCommand();
             if ((cmd == BootLoaderCommands.GET_BLID || cmd == BootLoaderCommands.GET_BLID2) && !ThermostatData.StartingUp)
             {
-                if (ThermostatData.MustUpdateFirmware)
+                if (currentScreen is ScreenFirmwareUpdateControl)
+                {
+                    currentScreen.EnableMenuItems();
+                }
+                else if (ThermostatData.MustUpdateFirmware)
                 {
                     ShowScreen(Screens.NoDevice);
                 }
@@ -154,6 +158,9 @@ namespace ThermWin
                     break;
                 case Screens.ClockWeek:
                     newScreen = new ScreenClockWeekControl(dpiScale);
+                    break;
+                case Screens.NewFirmware:
+                    newScreen = new ScreenFirmwareUpdateControl(dpiScale);
                     break;
                 default:
                     newScreen = new ScreenNoDeviceControl(dpiScale);
