@@ -17,7 +17,7 @@ namespace ThermWin.Tests
 
         private NumericUpDown Field(string name)
         {
-            return (NumericUpDown)typeof(ScreenBasicSettingsControl).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen);
+            return (NumericUpDown)Simulator.Get(screen, name);
         }
 
         private void Validate(string name)

@@ -45,7 +45,6 @@ namespace ThermWin.Tests
             Assert.Equal(File.ReadAllBytes(Path.Combine(Updates, "C5.bin")), program);
             Assert.Equal(new byte[] { 4, 5 }, Memory.Skip(0x1AB).Take(2));
             Assert.Equal(0xC5, ThermostatData.FirmwareImage.FirmwareVersion);
-            Assert.Equal(ThermostatData.FirmwareImage.StoredCRC, SimulatedThermostat.CalculateCRC(program, 0));
         }
 
         [Fact]

@@ -28,6 +28,19 @@ namespace ThermWin.Tests
         }
 
         [Fact]
+        public void FirmwareBelow28OffersOnlyTheFirmwareUpdate()
+        {
+            Poke(SimulatedThermostat.ProgramOffset, 0x27);
+            form = new MainForm(false);
+            form.Show();
+            WaitFor(() => ((LinkLabel)Get(Screen, "label_Message")).Text == "Verbeter uw thermostaat");
+            Assert.False(((LinkLabel)Get(Screen, "labelBasicSettings")).Enabled);
+            Assert.True(((LinkLabel)Get(Screen, "labelFirmwareUpdate")).Enabled);
+            ClickMenu(Screen, "labelFirmwareUpdate");
+            Assert.IsType<ScreenFirmwareUpdateControl>(Screen);
+        }
+
+        [Fact]
         public void SaveWritesTheEditedSettingsBlock()
         {
             Start();
