@@ -48,6 +48,21 @@ namespace ThermWin.Tests
         }
 
         [Fact]
+        public void FlashingStopsAtAFailedChunkAndDoesNotMarkTheMemoryInitialised()
+        {
+            Connect();
+            byte[] before = Memory;
+            ThermostatData.FirmwareImage.PutNewFirmware(File.ReadAllBytes(Path.Combine(Updates, "C5.bin")));
+            int reports = 0;
+            Device.OnDataWritten += delegate { if (++reports == 3) throw new HIDDeviceException("Probably the device was removed"); };
+            Device.WriteNewFirmware();
+            Assert.Equal(3, reports);
+            byte[] after = Memory;
+            Assert.Equal(before.Skip(0x1AB).Take(2), after.Skip(0x1AB).Take(2));
+            Assert.Equal(before.Skip(SimulatedThermostat.ProgramOffset + 3 * 59), after.Skip(SimulatedThermostat.ProgramOffset + 3 * 59));
+        }
+
+        [Fact]
         public void UpdateFromVersion28ConvertsTheSettingsToHalfDegrees()
         {
             Win32Usb.ReportLength = 9;

@@ -16,7 +16,7 @@ namespace ThermWin {
         /// <summary>
         /// Example: bytes 0x28, 0x00 give 40 (0x28), shown as "2.8".
         /// </summary>
-        public int FirmwareVersion {  get { return ((firmwareImageBytes[1] * 100) + (firmwareImageBytes[0])); } }
+        public int FirmwareVersion {  get { return ((firmwareImageBytes[1] * 0x100) + (firmwareImageBytes[0])); } }
         /// <summary>
         /// Uses only the first two hex digits. The version must be at least 0x10, or Substring(1,1)
         /// throws.

@@ -70,15 +70,16 @@ namespace ThermWin {
             bytesToWrite = 74;   
             bytesWritten = 0;
             // Each call sets bytesWritten to the size of the chunk it sent, and the loop moves the
-            // window on by that amount.
+            // window on by that amount. A failed write sets it to 0, which ends the loop.
             do {
                 SendCommand_ProgramDevice();
                 bytesToWrite -= bytesWritten;
                 writeAddress += bytesWritten;
-            } while (bytesToWrite > 0);
-            // Firmware version 195 and later also takes the single clock deactivation byte.
-            // SendCommand_ProgramDevice does not change bytesWritten for this address.
-            if (ThermostatData.FirmwareImage.FirmwareVersion >= 195) {
+            } while ((bytesToWrite > 0) && (bytesWritten > 0));
+            // Firmware version 195 and later also takes the single clock deactivation byte, once
+            // the whole window is sent. SendCommand_ProgramDevice does not change bytesWritten for
+            // this address.
+            if (bytesToWrite <= 0 && ThermostatData.FirmwareImage.FirmwareVersion >= 195) {
                 writeAddress = 4194568;
                 bytesToWrite = 1;   
                 SendCommand_ProgramDevice();
@@ -106,7 +107,7 @@ namespace ThermWin {
                 SendCommand_ProgramDevice();
                 bytesToWrite -= bytesWritten;
                 writeAddress += bytesWritten;
-            } while (bytesToWrite > 0);
+            } while ((bytesToWrite > 0) && (bytesWritten > 0));
             bytesToWrite = 0;
             bytesWritten = 0;
             writeAddress = 0;
@@ -144,12 +145,14 @@ namespace ThermWin {
                 writeAddress += bytesWritten;
             } while ((bytesToWrite > 0) && (bytesWritten > 0));
 
+            // A chunk that failed leaves bytes to write.
+            bool imageSent = (bytesToWrite <= 0);
             bytesToWrite = 0;
             bytesWritten = 0;
             writeAddress = 0;
 
             // Runs only after the whole image is sent, and before the flag is cleared.
-            WriteInitMemory();
+            if (imageSent) WriteInitMemory();
 
             IsFlashingNewFirmware = false;
         }
@@ -187,9 +190,8 @@ namespace ThermWin {
 				Buff[i + firstIndex] = firmwareImageBytes[i + firmwareOffset];
 				bytesWritten++;
             }
-            // A failed write is ignored. bytesWritten still counts the chunk, so the caller moves
-            // on to the next one.
-            try { Write(oRep); } catch (HIDDeviceException) { }
+            // A failed write sets bytesWritten to 0, so the caller stops.
+            try { Write(oRep); } catch (HIDDeviceException) { bytesWritten = 0; }
         }
 
         /// <summary>
@@ -226,7 +228,7 @@ namespace ThermWin {
             int parameterByteIndex = writeAddress - 4194736;
             int firstIndex = oRep.BufferLength - numBytes;
             // The two special addresses write fixed bytes and leave bytesWritten as it was. Their
-            // callers send only one report.
+            // callers send only one report. A failed write sets bytesWritten to 0.
             if (writeAddress != 4194568 && writeAddress != 4194731) {
                 bytesWritten = 0;
                 for (int i = 0; i < numBytes; i++) {
@@ -239,7 +241,7 @@ namespace ThermWin {
 			    Buff[firstIndex] = 4; 
 			    Buff[1 + firstIndex] = 5;
             }
-            try { Write(oRep); } catch (HIDDeviceException) { }
+            try { Write(oRep); } catch (HIDDeviceException) { bytesWritten = 0; }
         }
 
         public void SendCommand_GetBootLoader_ID() {

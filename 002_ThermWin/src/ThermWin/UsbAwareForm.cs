@@ -31,7 +31,8 @@ namespace ThermWin {
         protected override void OnHandleCreated(EventArgs e){
             base.OnHandleCreated (e);
             // Registration needs the window handle, so it runs here and again whenever the handle
-            // is recreated.
+            // is recreated, after releasing the registration of the old handle.
+            Win32Usb.UnregisterForUsbEvents(m_hUsbEventHandle);
             m_hUsbEventHandle = Win32Usb.RegisterForUsbEvents(this.Handle, m_gDeviceClass);
         }
         
