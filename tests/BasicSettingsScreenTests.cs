@@ -56,6 +56,19 @@ namespace ThermWin.Tests
             Validate("field_CT");
             Assert.Equal(new decimal[] { 10, 18 }, new[] { Field("field_RT").Value, Field("field_CT").Value });
             Assert.Equal(18m, ThermostatData.Parameters.ComfortTemp);
+
+            Field("field_RT").Value = 16;
+            Field("field_CT").Value = 12;
+            Validate("field_CT");
+            Assert.Equal(new decimal[] { 12, 12 }, new[] { Field("field_RT").Value, ThermostatData.Parameters.RestTemp });
+        }
+
+        [Fact]
+        public void NoParametersShowTheLowestValues()
+        {
+            ThermostatData.Parameters = null;
+            screen.UpdateFields();
+            Assert.Equal(new decimal[] { 5, 5, 0, 5, 0, 5 }, new[] { Field("field_AT").Value, Field("field_MT").Value, Field("field_CP").Value, Field("field_RT").Value, Field("field_RP").Value, Field("field_CT").Value });
         }
     }
 }

@@ -225,6 +225,8 @@ namespace ThermWin
     }
 
     HttpWebResponse response = null;
+    // No bytes until this download delivers them.
+    FirmwareUpdate.image.FirmwareImageBytes = null;
     try
     {
         response = (HttpWebResponse) request.GetResponse();

@@ -34,12 +34,14 @@ namespace ThermWin
     {
       this.BackgroundImage = ThermWin.Properties.Resources.button;
       this.Invalidate();
+      base.OnMouseLeave(e);
     }
 
     protected override void OnMouseEnter(System.EventArgs e)
     {
       this.BackgroundImage = ThermWin.Properties.Resources.button_mouseover;
       this.Invalidate();
+      base.OnMouseEnter(e);
     }
     #endregion
   }

@@ -658,12 +658,12 @@ namespace ThermWin
 
             if (m_parameters == null)
             {
-                field_AT.Value = 0.0M;
-                field_MT.Value = 0.0M;
+                field_AT.Value = field_AT.Minimum;
+                field_MT.Value = field_MT.Minimum;
                 field_CP.Value = 0;
-                field_CT.Value = 0.0M;
+                field_CT.Value = field_CT.Minimum;
                 field_RP.Value = 0;
-                field_RT.Value = 0.0M;
+                field_RT.Value = field_RT.Minimum;
                 cbInschakelenOpBeweging.Checked = false;
             }
             else
@@ -728,6 +728,7 @@ namespace ThermWin
 
         void field_AT_ValueChanged(object sender, EventArgs e)
         {
+            if (m_parameters == null) return;
             // Rounds to the nearest half degree: 21.3 gives (int)(43.1) = 43, so 21.5; 21.2 gives
             // (int)(42.9) = 42, so 21.0. Writing Value back raises ValueChanged again, but the
             // second pass finds a half step and changes nothing, so the recursion stops.
@@ -737,12 +738,14 @@ namespace ThermWin
 
         void field_MT_ValueChanged(object sender, EventArgs e)
         {
+            if (m_parameters == null) return;
             field_MT.Value = (int)(field_MT.Value * 2 + 0.5M) / 2M;  // simple method to round value! 
             m_parameters.MaxTemp = field_MT.Value;
         }
 
         void field_CP_ValueChanged(object sender, EventArgs e)
         {
+            if (m_parameters == null) return;
             // Comfort time is held in tens of minutes and truncated: 125 gives 12, shown again as
             // 120. It must be stored before being written back, because the write-back re-enters
             // this handler.
@@ -752,6 +755,7 @@ namespace ThermWin
 
         void field_RT_ValueChanged(object sender, EventArgs e)
         {
+            if (m_parameters == null) return;
             field_RT.Value = (int)(field_RT.Value * 2 + 0.5M) / 2M;  // simple method to round value! 
             m_parameters.RestTemp = field_RT.Value;
         }
@@ -761,11 +765,13 @@ namespace ThermWin
         /// </summary>
         void field_RP_ValueChanged(object sender, EventArgs e)
         {
+            if (m_parameters == null) return;
             m_parameters.RestTime = ((int)field_RP.Value);
         }
 
         void field_CT_ValueChanged(object sender, EventArgs e)
         {
+            if (m_parameters == null) return;
             field_CT.Value = (int)(field_CT.Value * 2 + 0.5M) / 2M;  // simple method to round value! 
             m_parameters.ComfortTemp = field_CT.Value;
         }
@@ -839,7 +845,7 @@ namespace ThermWin
 
         /// <summary>
         /// Comfort is clamped between frost protection and maximum. At equality with AT it is
-        /// simply set again.
+        /// simply set again. Lowering comfort below rest pulls rest down to it.
         /// </summary>
         void field_CT_Validating(object sender, CancelEventArgs e)
         {
@@ -851,11 +857,16 @@ namespace ThermWin
             {
                 field_CT.Value = field_MT.Value;
             }
+            if (field_RT.Value > field_CT.Value)
+            {
+                field_RT.Value = field_CT.Value;
+            }
 
         }
 
         void cbInschakelenOpBeweging_CheckedChanged(object sender, EventArgs e)
         {
+            if (m_parameters == null) return;
             m_parameters.SwitchOnPIR = cbInschakelenOpBeweging.Checked;
         }
 

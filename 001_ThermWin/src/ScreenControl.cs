@@ -464,9 +464,10 @@ namespace ThermWin
 
         private void button_SaveSettings_Click(object sender, EventArgs e)
         {
-            // The cursor is saved before the wait cursor is set. SaveSettings runs on the UI
-            // thread, and the tick about 1000 ms after it returns restores the saved cursor.
-            previousCursor = this.Cursor;
+            // The cursor is saved before the wait cursor is set, unless a tick is still pending.
+            // SaveSettings runs on the UI thread, and the tick about 1000 ms after it returns
+            // restores the saved cursor.
+            if (!timer_1sec.Enabled) previousCursor = this.Cursor;
             this.Cursor = Cursors.WaitCursor;
             MainForm mainform = (MainForm)ParentForm;
             mainform.SaveSettings();
