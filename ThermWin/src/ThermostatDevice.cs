@@ -46,7 +46,7 @@ namespace ThermWin {
         public void ReadParametersAndCalendar() {
             if (IsFlashingNewFirmware) return;
 
-            readAddress = 4194736;
+            readAddress = ThermostatData.StartAddressData;
             bytesToRead = 80;
             // Only the first chunk is requested here. The GET_DATA handler in ProcessInputReport
             // asks for each following chunk as replies arrive.
@@ -66,7 +66,7 @@ namespace ThermWin {
 
             // Starts 6 bytes past the base, at parameter index 6, because the first 6 bytes belong
             // to the clock (WriteRTClock). 6 + 74 = 80, which matches the read.
-            writeAddress = 4194742;
+            writeAddress = ThermostatData.StartAddressData + ThermostatData.OffsetParameters;
             bytesToWrite = 74;   
             bytesWritten = 0;
             // Each call sets bytesWritten to the size of the chunk it sent, and the loop moves the
@@ -79,7 +79,7 @@ namespace ThermWin {
             // Firmware version 195 and later also takes the single clock deactivation byte, once
             // the whole window is sent. SendCommand_ProgramDevice does not change bytesWritten for
             // this address.
-            if (bytesToWrite <= 0 && ThermostatData.FirmwareImage.FirmwareVersion >= 195) {
+            if (bytesToWrite <= 0 && ThermostatData.FirmwareImage.FirmwareVersion >= ThermostatData.WEEKKLOKOFFVERSION) {
                 writeAddress = 4194568;
                 bytesToWrite = 1;   
                 SendCommand_ProgramDevice();
@@ -100,8 +100,8 @@ namespace ThermWin {
 
             ThermostatData.RTClockToBytes();
 
-            writeAddress = 4194736;
-            bytesToWrite = 6;
+            writeAddress = ThermostatData.StartAddressData;
+            bytesToWrite = ThermostatData.SizeOfRTClock;
             bytesWritten = 0;
             do {
                 SendCommand_ProgramDevice();
@@ -133,10 +133,9 @@ namespace ThermWin {
             // Blocks reads, ID queries and parameter writes until flashing ends.
             IsFlashingNewFirmware = true;
             
-            // 8192 = FirmwareImage.StartAddressProgram (0x2000). 3 * 8192 = FirmwareImage.Size, so
-            // the last byte lands on LastAddressProgram (0x7FFF).
-            writeAddress = 8192;
-            bytesToWrite = 3 * 8192;   
+            // The whole image, so the last byte lands on LastAddressProgram (0x7FFF).
+            writeAddress = FirmwareImage.StartAddressProgram;
+            bytesToWrite = FirmwareImage.Size;
             bytesWritten = 0;
 
             do {
@@ -206,7 +205,7 @@ namespace ThermWin {
 
             int chunkSize = 0;
 
-            if (writeAddress >= 4194736 && writeAddress <= 4194815 ||
+            if (writeAddress >= ThermostatData.StartAddressData && writeAddress <= ThermostatData.LastAddressData ||
                 writeAddress == 4194568 || writeAddress == 4194731) {
 	            // Reports shorter than 65 bytes use WRITE_DATA instead of PROGRAM_DEVICE.
 	            if (oRep.BufferLength < 65) {
@@ -225,7 +224,7 @@ namespace ThermWin {
 
             oRep.SetLength(numBytes);
             // Example: writeAddress 4194742 gives parameter index 6.
-            int parameterByteIndex = writeAddress - 4194736;
+            int parameterByteIndex = writeAddress - ThermostatData.StartAddressData;
             int firstIndex = oRep.BufferLength - numBytes;
             // The two special addresses write fixed bytes and leave bytesWritten as it was. Their
             // callers send only one report. A failed write sets bytesWritten to 0.
@@ -293,9 +292,8 @@ namespace ThermWin {
             ThermostatOutputReport oRep = new ThermostatOutputReport(this);
             oRep.SetCommand(BootLoaderCommands.GET_EEPROM);
             oRep.SetAddress(LogImage.FirstEmptyByte);
-			int numBytes = bytesToRead;
             // Always 4, matching the four bytes (raw 5..8) copied from each reply.
-            numBytes = 4;
+            int numBytes = 4;
             int chunkSize = oRep.BufferLength - oRep.HeaderSizeGetDataCommand;
             if (numBytes > chunkSize) numBytes = chunkSize;
             oRep.SetLength(numBytes);
@@ -341,8 +339,7 @@ namespace ThermWin {
         private string intToHexString(int i) {
             byte[] b = BitConverter.GetBytes(i);
             // Low 16 bits as four hex digits, high byte first. Example: 0xAE22 gives "AE22".
-            string s = string.Format("{0}{1}", this.padHex(b[1].ToString("X")), this.padHex(b[0].ToString("X")));
-            return s;
+            return string.Format("{0}{1}", this.padHex(b[1].ToString("X")), this.padHex(b[0].ToString("X")));
         }
 
         /// <summary>
@@ -368,7 +365,7 @@ namespace ThermWin {
                 case BootLoaderCommands.GET_DATA:	// read data starting at Addr for Len bytes.
 					i0 = oThermIn.HeaderSizeGetDataCommand;
 					// Turns the device address into a parameter byte index.
-					addr = oThermIn.GetAddress() - 4194736;
+					addr = oThermIn.GetAddress() - ThermostatData.StartAddressData;
 					i1 = oThermIn.GetLength();
 					int lb = baRawBytes.Length;
 					// A readAddress of 0x108 marks the extra one-byte read of the clock
@@ -413,7 +410,7 @@ namespace ThermWin {
                 case BootLoaderCommands.GET_BLID:
                     ProcessInputReport_GET_BLID(baRawBytes);
                     // Firmware below 0x28 must be updated, unless Icytest is set.
-                    if (ThermostatData.FirmwareImage.FirmwareVersion < 0x0028 && !Icytest) {
+                    if (ThermostatData.FirmwareImage.FirmwareVersion < ThermostatData.FIRSTWORKINGVERSION && !Icytest) {
                         ThermostatData.MustUpdateFirmware = true;
                     } else {
                         ThermostatData.MustUpdateFirmware = false;
@@ -446,7 +443,7 @@ namespace ThermWin {
                     break;
                 case BootLoaderCommands.GET_BLID2:
                     ProcessInputReport_GET_BLID2(baRawBytes);
-                    if (ThermostatData.FirmwareImage.FirmwareVersion < 0x0028 && !Icytest) {
+                    if (ThermostatData.FirmwareImage.FirmwareVersion < ThermostatData.FIRSTWORKINGVERSION && !Icytest) {
                         ThermostatData.MustUpdateFirmware = true;
                     } else {
                         ThermostatData.MustUpdateFirmware = false;
