@@ -156,22 +156,21 @@ namespace ThermWin
 
     private static string getTAVersion()
     {
-      int high = 2;
-      return high.ToString() + 3.ToString();
+      return ThermostatData.SoftwareVersionMajor.ToString() + ThermostatData.SoftwareVersionMinor.ToString();
     }
 
     private static string AssembleStringRequestString()
     {
 
       int lang = ThermostatData.FirmwareImage.LanguageVersion;
-      string iiii = ThermostatData.FirmwareImage.FirmwareVersionInternet;
+      string firmwareVersionInternet = ThermostatData.FirmwareImage.FirmwareVersionInternet;
 
       string langPref = getLanguagePrefix(lang);
 
       string request = homeurl + langPref + "firmware/get-news/" +
         ProductName + "/" + ThermostatData.HardwareVersion + "/" +
         ThermostatData.BootloaderVersion.ToString() + "/" +
-        iiii + "/" + getTAVersion();
+        firmwareVersionInternet + "/" + getTAVersion();
       return request;
     }
 
@@ -193,7 +192,7 @@ namespace ThermWin
     private static string AssembleRequestString(string CheckOrGet,
                                             string firmwareVersionInternet)
     {
-    int _hardwareVersion = ThermostatData.HardwareVersion;
+    int hardwareVersion = ThermostatData.HardwareVersion;
     int bootloaderVersion = ThermostatData.BootloaderVersion;
     int lang = ThermostatData.FirmwareImage.LanguageVersion;
 
@@ -201,7 +200,7 @@ namespace ThermWin
 
     string request = homeurl + langPref + "firmware/" + 
                           CheckOrGet + "/" + ProductName + "/" +
-                         _hardwareVersion +
+                         hardwareVersion +
       "/" + bootloaderVersion + "/" + firmwareVersionInternet + "/" + getTAVersion();
 
     return request;
@@ -209,9 +208,6 @@ namespace ThermWin
 
     public static void DownloadUpdate()
     {
-      // Make a copy of private data.
-      FirmwareImage image = ThermostatData.FirmwareImage;
-
     // Get the response from the desired URI
     string strRequest = AssembleRequestString("get-update");
     HttpWebRequest request
@@ -220,7 +216,7 @@ namespace ThermWin
 
     if (!SetProxy(request))
     {
-        FirmwareUpdate.image.FirmwareImageBytes = null; ;
+        FirmwareUpdate.image.FirmwareImageBytes = null;
         return;
     }
 
@@ -234,15 +230,12 @@ namespace ThermWin
         // If the page is not available 'StatusCode' will be 'NotFound'.
         if (response.StatusCode != HttpStatusCode.NotFound)
         {
-            long Len = response.ContentLength;
-
             if (response.ContentType.CompareTo("application/octet-stream") == 0)
             {
                 reader = new BinaryReader(response.GetResponseStream());
                 if (reader != null)
                 {
-                    FirmwareUpdate.image.FirmwareImageBytes = reader.ReadBytes(24576);
-                    byte[] bytes = FirmwareUpdate.image.FirmwareImageBytes;
+                    FirmwareUpdate.image.FirmwareImageBytes = reader.ReadBytes(FirmwareImage.Size);
 
                     // close the reader.
                     reader.Close();
@@ -307,14 +300,14 @@ namespace ThermWin
     // return null or proxy object
     public static WebProxy GetProxy()
     {
-        string str = "http://proxy:8080/";
+        string proxyAddress = "http://proxy:8080/";
 
-        WebProxy proxy = new WebProxy(str, true);
-        string str2 = "";
+        WebProxy proxy = new WebProxy(proxyAddress, true);
+        string userName = "";
         string password = "";
-        proxy.Credentials = new NetworkCredential(str2, password);
+        proxy.Credentials = new NetworkCredential(userName, password);
 
-        return str2.Length > 0 ? proxy : null;
+        return userName.Length > 0 ? proxy : null;
     }
   }
 }
