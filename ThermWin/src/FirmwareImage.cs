@@ -23,8 +23,7 @@ namespace ThermWin {
         /// </summary>
         public static string getHexAndDot(int version) {
             string sh = version.ToString("X");
-            string sd = sh.Substring(0,1) + "." + sh.Substring(1,1);
-            return sd;
+            return sh.Substring(0,1) + "." + sh.Substring(1,1);
         }
         public string FirmwareVersionScreen {
             get { return getHexAndDot(this.FirmwareVersion); }
@@ -46,7 +45,7 @@ namespace ThermWin {
         }
         public int StoredCRC {
             get { 
-                int storedVal = (int)(firmwareImageBytes[5]) * 0x0100 + (int)(firmwareImageBytes[4]);
+                int storedVal = firmwareImageBytes[5] * 0x0100 + firmwareImageBytes[4];
                 // Little-endian from firmware bytes 4–5. For versions 0x28 and 0xAA, any value
                 // outside the listed ones reads as 0.
                 if(this.FirmwareVersion == 0x28 && (storedVal != 0xAE22) && storedVal != 0x6EF0 && (storedVal != 0x91E2)) storedVal = 0;

@@ -97,8 +97,7 @@ namespace ThermWin
 		public static bool LoggingLoaded()
 		{
 			// The image counts as loaded only when every one of the 32768 bytes has been received.
-			bool result = ( firstEmptyByte == IMAGE_SIZE );
-			return ( result );
+			return ( firstEmptyByte == IMAGE_SIZE );
 		}
 
 		public static byte[] LogImageBytes
@@ -123,11 +122,8 @@ namespace ThermWin
 
 		private static string intToHexString(int i)
 		{
-			string s;
 			byte[] b = System.BitConverter.GetBytes(i);
-     
-			s = string.Format("{0}",  padHex(b[0].ToString("X")));
-			return s;
+			return padHex(b[0].ToString("X"));
 		}
 
 
@@ -136,7 +132,7 @@ namespace ThermWin
 			int i=0;
 			using (TextWriter tw = new StreamWriter(filename))
 			{
-				tw.WriteLine("TA  " + 2 + "." + 3);
+				tw.WriteLine("TA  " + ThermostatData.SoftwareVersionMajor + "." + ThermostatData.SoftwareVersionMinor);
 				tw.WriteLine(System.DateTime.Now);
 				tw.WriteLine("");
 				

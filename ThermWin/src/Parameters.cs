@@ -113,7 +113,7 @@ namespace ThermWin
 		/// </summary>
 		public bool SwitchOnPIR
 		{
-			get { return (bool)((AlarmSettings & (1 << 7)) == 128); }
+			get { return (AlarmSettings & (1 << 7)) == 128; }
 			set
 			{
 				if (value)

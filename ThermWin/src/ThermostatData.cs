@@ -179,11 +179,8 @@ namespace ThermWin
         /// </summary>
         private static string intToHexString(int i)
 		{
-			string s;
 			byte[] b = System.BitConverter.GetBytes(i);
-     
-			s = string.Format("{0}", padHex(b[0].ToString("X")));
-			return s;
+			return padHex(b[0].ToString("X"));
 		}
 
 		public static void DumpParametersToFile(string blidText, string filename)
@@ -440,12 +437,12 @@ namespace ThermWin
 			if ( bc == m_parameters.Checksum )
 			{
 				m_parameters.AlarmSettings = parameterBytes[ index + 2 ];
-				m_parameters.AntiFrostTemp = (decimal)parameterBytes[ index + 3 ] / 2m;
-				m_parameters.MaxTemp = (decimal)parameterBytes[ index + 4 ] / 2m;
+				m_parameters.AntiFrostTemp = parameterBytes[ index + 3 ] / 2m;
+				m_parameters.MaxTemp = parameterBytes[ index + 4 ] / 2m;
 				m_parameters.ComfortTime = parameterBytes[ index + 5 ];
-				m_parameters.RestTemp = (decimal)parameterBytes[ index + 6 ] / 2m;
+				m_parameters.RestTemp = parameterBytes[ index + 6 ] / 2m;
 				m_parameters.RestTime = parameterBytes[ index + 7 ];
-				m_parameters.ComfortTemp = (decimal)parameterBytes[ index + 8] / 2m;
+				m_parameters.ComfortTemp = parameterBytes[ index + 8] / 2m;
 				m_parameters.ExtendedComfortTime = parameterBytes[ index + 9 ];
 				
 				// Retrieve Calendar
